@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Gunner : MonoBehaviour
+{
+    /// <summary>
+    /// The bullets fired.
+    /// </summary>
+    public int nBullet_cnt;
+}
