@@ -27,7 +27,7 @@ namespace UnityEngine
             List<MonoBehaviour> behaviours = Behaviours();
             foreach (string message in new[] { "Start", "Update", "LateUpdate" })
             {
-                foreach (MonoBehaviour behaviour in behaviours.Where(b => Live(b) && (message != "Start" || !b.started)))
+                foreach (MonoBehaviour behaviour in behaviours.Where(b => Live(b) && b.started == (message != "Start")))
                 {
                     behaviour.started = true;
                     behaviour.Message(message);

@@ -1,5 +1,5 @@
 // Stand-in for Unity's math types (Vector2, Vector3, Quaternion, Mathf, Random, Color): only what the
-// scripts use. A Quaternion keeps its Euler angles.
+// scripts use. A Quaternion keeps its Euler angles; the default one is no rotation.
 using System;
 
 namespace UnityEngine
@@ -43,7 +43,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         Vector3 euler;
-        public static Quaternion identity => new Quaternion();
         public Vector3 eulerAngles => euler;
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { euler = new Vector3(Wrap(x), Wrap(y), Wrap(z)) };
         static float Wrap(float angle) => (angle % 360 + 360) % 360;

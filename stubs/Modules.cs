@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; internal set; }
+        internal static float time;
         public static float deltaTime { get; internal set; }
         public static float smoothDeltaTime { get; internal set; }
     }

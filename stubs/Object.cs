@@ -45,7 +45,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         public bool activeSelf { get; private set; } = true;
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
 
@@ -139,7 +139,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3(1, 1, 1);
-        public Quaternion rotation = Quaternion.identity;
+        public Quaternion rotation;
         public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 position

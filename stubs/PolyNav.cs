@@ -34,7 +34,7 @@ public class PolyNavAgent : MonoBehaviour
         }
         Vector3 here = transform.position;
         float left = Vector2.Distance(here, goal), step = maxSpeed * Time.deltaTime;
-        if (left > step)
+        if (left > Math.Max(step, 0))
         {
             transform.position = here + ((Vector3)goal - here) * (step / left);
             return;

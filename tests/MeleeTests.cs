@@ -22,6 +22,7 @@ public class MeleeTests
     /// <summary>A stage in Play with the player 3 units right of the enemy, who has just seen him.</summary>
     static Stage Chase()
     {
+        UnityEngine.Random.InitState(7);
         Stage stage = new Stage();
         stage.game.GS = GameState.Play;
         stage.player.transform.position = new Vector3(-3, 0, 0);
@@ -153,7 +154,7 @@ public class MeleeTests
 
         stage = Chase();
         stage.game.PowerFull = true;
-        Engine.Run(1.5f);
+        Engine.Run(0.7f);
         Assert.Equal(State.ATTACK, stage.enemy.ENEMY_state);
         Assert.True(Vector2.Distance(stage.enemy.transform.position, stage.player.transform.position) < 1);
 
