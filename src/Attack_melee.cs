@@ -213,9 +213,10 @@ public class Attack_melee : InitializeBase
     void FindAni(bool on)       
     {
         
-        // Each arrival lowers speed by 1.5, undoing the chase boost; a second arrival before reset
-        // goes below base speed.
-        Nav.maxSpeed = Nav.maxSpeed - 1.5f;
+        // Arrival takes the 1.5 chase boost off, back to base speed; a new arrival starts the
+        // look-around over instead of running a second one beside it.
+        Nav.maxSpeed = FirstSpeed;
+        StopCoroutine("FindAniDeley");
         StartCoroutine("FindAniDeley");
     }
     IEnumerator FindAniDeley()       

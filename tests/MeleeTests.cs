@@ -154,9 +154,10 @@ public class MeleeTests
 
         stage = Chase();
         stage.game.PowerFull = true;
-        Engine.Run(0.7f);
+        Engine.Run(3.2f);
         Assert.Equal(State.ATTACK, stage.enemy.ENEMY_state);
         Assert.True(Vector2.Distance(stage.enemy.transform.position, stage.player.transform.position) < 1);
+        Assert.Equal(2, stage.agent.maxSpeed);
 
         foreach (Func<Stage> start in new Func<Stage>[] { Chase, () => new Stage() })
         {
