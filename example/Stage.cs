@@ -63,7 +63,7 @@ public class Stage
         tower = Make("E_tower", 6, -2);
         tower.AddComponent<E_tower>();
         GameObject turret = Make("Turret_battery", 6, -4);
-        turret.AddComponent<SpriteRenderer>().sprite = ((ResourceManager)Singleton<ResourceManager>.Instance).Source["Turret_battery"];
+        turret.AddComponent<SpriteRenderer>().sprite = Singleton<ResourceManager>.Instance.Source["Turret_battery"];
         turret.AddComponent<BoxCollider2D>().isTrigger = true;
         Make("Light", 6, -4, turret.transform);
         Make("Spark", 6, -4, turret.transform);

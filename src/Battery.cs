@@ -7,7 +7,7 @@ public class Battery : InitializeBase
     public override void InitializeStart()
     {
         SpriteRenderer sr = gameObject.GetComponent<SpriteRenderer>();
-        sr.sprite = ((ResourceManager)Singleton<ResourceManager>.Instance).Source["Turret_battery"];
+        sr.sprite = Singleton<ResourceManager>.Instance.Source["Turret_battery"];
         // Both children are turned back on and the collider re-enabled so a reset battery can be
         // shot again.
         transform.GetChild(0).gameObject.SetActive(true);
@@ -19,7 +19,7 @@ public class Battery : InitializeBase
         if (col.gameObject.tag == "Bullet")
         {
             SpriteRenderer sr = gameObject.GetComponent<SpriteRenderer>();
-            sr.sprite = ((ResourceManager)Singleton<ResourceManager>.Instance).Source["Turret_battery_break"];
+            sr.sprite = Singleton<ResourceManager>.Instance.Source["Turret_battery_break"];
             // The collider is disabled first so the broken battery takes no more hits.
             gameObject.GetComponent<BoxCollider2D>().enabled = false;
             transform.GetChild(0).gameObject.SetActive(false);
