@@ -350,15 +350,15 @@ public class Attack_melee : InitializeBase
         bool re = true;
         while (re)
         {
-            float ObstaclePosX = 0, ObstaclePosY = 0;
+            float NextPosX = 0, NextPosY = 0;
             do
             {
                 Vector2 v2Offset = new Vector2(MoveRange.offset.x + MoveRange.transform.position.x, MoveRange.offset.y + MoveRange.transform.position.y);
-                ObstaclePosX = Random.Range(v2Offset.x - MoveRange.size.x / 2, v2Offset.x + MoveRange.size.x / 2);
-                ObstaclePosY = Random.Range(v2Offset.y - MoveRange.size.y / 2, v2Offset.y + MoveRange.size.y / 2);
-            } while (Vector2.Distance(EndPos, new Vector2(ObstaclePosX, ObstaclePosY)) < 2);
-            EndPos = new Vector2(ObstaclePosX, ObstaclePosY);
-            bool Success = false;
+                NextPosX = Random.Range(v2Offset.x - MoveRange.size.x / 2, v2Offset.x + MoveRange.size.x / 2);
+                NextPosY = Random.Range(v2Offset.y - MoveRange.size.y / 2, v2Offset.y + MoveRange.size.y / 2);
+            } while (Vector2.Distance(EndPos, new Vector2(NextPosX, NextPosY)) < 2);
+            EndPos = new Vector2(NextPosX, NextPosY);
+            bool InObstacle = false;
             for (int i = 0; i < Singleton<PolyNav2D>.Instance.navObstacles.Count; i++)
             {
                 Vector2 v2center = Singleton<PolyNav2D>.Instance.navObstacles[i].gameObject.transform.localPosition;
@@ -367,11 +367,11 @@ public class Attack_melee : InitializeBase
                 // is covered this never ends.
                 if (EndPos.x > v2center.x - v2size.x && EndPos.x < v2center.x + v2size.x && EndPos.y > v2center.y - v2size.y && EndPos.y < v2center.y + v2size.y)
                 {
-                    Success = true;
+                    InObstacle = true;
                     break;
                 }
             }
-            if (Success == false)
+            if (InObstacle == false)
             {
                 re = false;
                 Nav.SetDestination(EndPos, OnEnemyIdle);
