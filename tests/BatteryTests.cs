@@ -21,7 +21,7 @@ public class BatteryTests
     }
 
     [Fact]
-    public void B1_ABulletBreaksTheBatteryAndTurnsItsTowerOff()
+    public void ABulletBreaksTheBatteryAndTurnsItsTowerOff()
     {
         Stage stage = new Stage();
         GameObject rock = Shoot("Rock");
@@ -37,7 +37,7 @@ public class BatteryTests
     }
 
     [Fact]
-    public void B2_ThePlayersDeathRestoresTheBatteryForAnotherShot()
+    public void ThePlayersDeathRestoresTheBatteryForAnotherShot()
     {
         Stage stage = new Stage();
         Shoot("Bullet");

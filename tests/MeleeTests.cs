@@ -40,7 +40,7 @@ public class MeleeTests
     }
 
     [Fact]
-    public void M1_WandersToPointsInsideMoveRangeAndOutsideObstacles()
+    public void WandersToPointsInsideMoveRangeAndOutsideObstacles()
     {
         UnityEngine.Random.InitState(7);
         Stage stage = new Stage();
@@ -71,7 +71,7 @@ public class MeleeTests
     }
 
     [Fact]
-    public void M2_SeesThePlayerThroughHolesButNotWallsChasesAndLosesHim()
+    public void SeesThePlayerThroughHolesButNotWallsChasesAndLosesHim()
     {
         Stage stage = new Stage();
         stage.game.GS = GameState.Play;
@@ -103,7 +103,7 @@ public class MeleeTests
     }
 
     [Fact]
-    public void M3_LooksAroundOnArrivalThenWandersAgain()
+    public void LooksAroundOnArrivalThenWandersAgain()
     {
         Stage stage = Chase();
         stage.enemy.spriteNum = 15;
@@ -126,7 +126,7 @@ public class MeleeTests
     }
 
     [Fact]
-    public void M4_FacesOneOfSixteenSectorsAnticlockwiseFromUp()
+    public void FacesOneOfSixteenSectorsAnticlockwiseFromUp()
     {
         Stage stage = new Stage();
         float[,] directions = { { 0, 1 }, { -1, 2 }, { -1, 1 }, { -2, 1 }, { -1, 0 }, { -2, -1 }, { -1, -1 }, { -1, -2 },
@@ -144,7 +144,7 @@ public class MeleeTests
     }
 
     [Fact]
-    public void M5_ContactKillsThePlayerUnlessPowerFullAndMoveOffStopsTheEnemy()
+    public void ContactKillsThePlayerUnlessPowerFullAndMoveOffStopsTheEnemy()
     {
         Stage stage = Chase();
         RunUntil(() => stage.enemy.ENEMY_state == State.IDLE);
@@ -172,7 +172,7 @@ public class MeleeTests
     }
 
     [Fact]
-    public void M6_InitializeStartPutsItBackAndStopsTheLookAround()
+    public void InitializeStartPutsItBackAndStopsTheLookAround()
     {
         Stage stage = Chase();
         LookAround(stage);

@@ -16,7 +16,7 @@ public class MsgDirectorTests
     }
 
     [Fact]
-    public void D1_TheAchievementsPanelShowsTheSetConditions()
+    public void TheAchievementsPanelShowsTheSetConditions()
     {
         Stage stage = new Stage();
         AchievementsManager achievements = Stage.Make("AchievementsManager", 0, 0).AddComponent<AchievementsManager>();
@@ -35,7 +35,7 @@ public class MsgDirectorTests
     }
 
     [Fact]
-    public void D2_TheIntroShowsTheStageThenPlays()
+    public void TheIntroShowsTheStageThenPlays()
     {
         Stage stage = new Stage(12, GameMode.SINGLE, 2);
         Engine.Run(0.7f);
@@ -65,7 +65,7 @@ public class MsgDirectorTests
     }
 
     [Fact]
-    public void D3_AKeyMakesTheTitlesTransparentAndEndsTheIntroSooner()
+    public void AKeyMakesTheTitlesTransparentAndEndsTheIntroSooner()
     {
         Stage stage = new Stage();
         Engine.Run(1);
@@ -84,7 +84,7 @@ public class MsgDirectorTests
     }
 
     [Fact]
-    public void D4_PlayHidesTheIntroShowsTheTipAndEndsTheIntroAnimation()
+    public void PlayHidesTheIntroShowsTheTipAndEndsTheIntroAnimation()
     {
         Stage stage = Playing(12);
         stage.director.BigPress = Stage.Make("BigPress", 0, 0).AddComponent<BigPress>();
@@ -109,7 +109,7 @@ public class MsgDirectorTests
     }
 
     [Fact]
-    public void D5_TutorialsRunByLevel()
+    public void TutorialsRunByLevel()
     {
         Stage stage = Playing(10);
         Engine.Run(0.1f);
@@ -164,7 +164,7 @@ public class MsgDirectorTests
     }
 
     [Fact]
-    public void D6_OneVersusOnePlaysAfterASecondAndShowsTheResult()
+    public void OneVersusOnePlaysAfterASecondAndShowsTheResult()
     {
         Stage stage = new Stage(12, GameMode.MULTI1vs1);
         Engine.Run(0.98f);
@@ -181,7 +181,7 @@ public class MsgDirectorTests
     }
 
     [Fact]
-    public void D7_InitializeStartBringsBackTheBlackScreenAndTheControls()
+    public void InitializeStartBringsBackTheBlackScreenAndTheControls()
     {
         Stage stage = Playing(10);
         Engine.Run(0.1f);
